@@ -1,0 +1,48 @@
+using System;
+
+namespace VChart.Handler
+{
+    class AddPoint
+    {
+        static string CmdWord = "addpoint";
+        public static VChart.VChartInfo ParseCommand(VChart.FormChart formchart, VChart.VChartInfo info, 
+            VChart.OnVChartReceived vback,string cmdword, string cmdparas, DeviceDriver.bufdata output, params object[] input)
+        {
+            if (cmdword.Equals(AddPoint.CmdWord))
+            {
+                info.parseok = true;
+                info.message = string.Format("{0} {1} ", cmdword, cmdparas);
+
+                // Expects "name x,y" split on single spaces. For example, "s1 1.5,2" gives series
+                // s1, x 1.5 and y 2. Tokens after the second are ignored.
+                var vv = cmdparas.Split(' ');
+                if (vv.Length < 2)
+                {
+                    info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
+                    info.parseok = false;
+                    return info;
+                }
+                var v = vv[1].Split(',');
+                if (v.Length < 2)
+                {
+                    info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
+                    info.parseok = false;
+                }
+                else { 
+                double dx, dy;
+                // Unparsable numbers become 0 instead of an error, and parsing follows the current
+                // culture.
+                double.TryParse(v[0], out dx);
+                double.TryParse(v[1], out dy);
+                formchart.AddXY(vv[0], dx, dy, info, vback);
+                }
+                return info;
+
+
+            }
+
+            return ClearSeries.ParseCommand(formchart, info, vback, cmdword, cmdparas, output, input);
+
+        }
+    }
+}
