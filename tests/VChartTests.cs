@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using DeviceDriver;
+using Xunit;
+
+// The tests share Application.OpenForms, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Drives the module as the bus program does: a shown host form with a named Panel, Connect,
+    /// then Send per command with a callback that records each outcome as "hashID ret message".
+    /// </summary>
+    public class VChartTests : IDisposable
+    {
+        private Form host;
+        private Panel panel;
+        private DeviceDriver.VChart module;
+        private List<string> lines = new List<string>();
+        private int count = 0;
+
+        public VChartTests()
+        {
+            this.host = new Form { Name = "TestHost" };
+            this.panel = new Panel { Name = "panel1", Dock = DockStyle.Fill };
+            this.host.Controls.Add(this.panel);
+            this.host.Show();
+            this.module = new DeviceDriver.VChart();
+            Assert.True(this.module.Connect("chart"));
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                f.Dispose();
+        }
+
+        private string Send(string word, string paras)
+        {
+            int hashID = ++this.count;
+            this.module.Send(hashID, word, paras, (h, ret, message) => this.lines.Add(string.Format("{0} {1} {2}", h, ret, message)), null);
+            return string.Join("\n", this.lines.Where(l => l.StartsWith(hashID + " ")));
+        }
+
+        private Form ChartForm()
+        {
+            return Application.OpenForms.Cast<Form>().Single(f => f.Name == "FormChart");
+        }
+
+        private Series FindSeries(string name)
+        {
+            return this.ChartForm().Controls.OfType<Chart>().Single().Series.FindByName(name);
+        }
+
+        [Fact]
+        public void SetHostDocksTheChartIntoThePanel()
+        {
+            Assert.Equal("1 SUCCESS sethost TestHost panel1 ok", this.Send("sethost", "TestHost panel1"));
+            Assert.Same(this.ChartForm(), this.panel.Controls.Cast<Control>().Single());
+            Assert.False(this.ChartForm().TopLevel);
+        }
+
+        [Fact]
+        public void AddSeriesAddsANamedSeries()
+        {
+            this.Send("sethost", "TestHost panel1");
+            Assert.Equal("2 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
+            Assert.Equal(0, this.FindSeries("s1").Points.Count);
+        }
+
+        [Fact]
+        public void AddYAppendsAtTheNextIndex()
+        {
+            this.Send("sethost", "TestHost panel1");
+            this.Send("addseries", "s1");
+            Assert.Equal("3 SUCCESS addy s1 3.5 ok", this.Send("addy", "s1 3.5"));
+            Assert.Equal("4 SUCCESS addy s1 -1 ok", this.Send("addy", "s1 -1"));
+            var points = this.FindSeries("s1").Points.ToList();
+            Assert.Equal(new[] { 0.0, 1.0 }, points.Select(p => p.XValue));
+            Assert.Equal(new[] { 3.5, -1.0 }, points.Select(p => p.YValues[0]));
+        }
+
+        [Fact]
+        public void AddPointAddsXAndY()
+        {
+            this.Send("sethost", "TestHost panel1");
+            this.Send("addseries", "s1");
+            Assert.Equal("3 SUCCESS addpoint s1 4,2 ok", this.Send("addpoint", "s1 4,2"));
+            var point = this.FindSeries("s1").Points.Single();
+            Assert.Equal(4.0, point.XValue);
+            Assert.Equal(2.0, point.YValues[0]);
+        }
+
+        [Fact]
+        public void ClearSeriesRemovesTheSeriesAndFreesItsName()
+        {
+            this.Send("sethost", "TestHost panel1");
+            this.Send("addseries", "s1");
+            this.Send("addy", "s1 1");
+            Assert.Equal("4 SUCCESS clearseries s1 ok", this.Send("clearseries", "s1"));
+            Assert.Null(this.FindSeries("s1"));
+            Assert.Equal("5 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
+            Assert.Equal(0, this.FindSeries("s1").Points.Count);
+        }
+
+        [Theory]
+        [InlineData("addchart", "c1", "1 ERROR addchart c1 not support")]
+        [InlineData("AddSeries", "s1", "1 ERROR AddSeries s1 parse error")]
+        [InlineData("addy", "s1", "1 ERROR addy s1 params error")]
+        [InlineData("addpoint", "s1", "1 ERROR addpoint s1 params error")]
+        [InlineData("addpoint", "s1 4", "1 ERROR addpoint s1 4 params error")]
+        [InlineData("sethost", "TestHost", "1 ERROR sethost TestHost params error")]
+        public void RejectionsFoundWhileParsingAreReportedOnce(string word, string paras, string expected)
+        {
+            Assert.Equal(expected, this.Send(word, paras));
+            Assert.Empty(this.panel.Controls);
+        }
+    }
+}
