@@ -65,6 +65,30 @@ namespace Tests
         }
 
         [Fact]
+        public void SetHostNullUndocksAndTheChartCanDockAgain()
+        {
+            this.Send("sethost", "TestHost panel1");
+            Assert.Equal("2 SUCCESS sethost null x ok", this.Send("sethost", "null x"));
+            Assert.Empty(this.panel.Controls);
+            Assert.True(this.ChartForm().TopLevel);
+            Assert.Equal("3 SUCCESS sethost TestHost panel1 ok", this.Send("sethost", "TestHost panel1"));
+            Assert.Same(this.ChartForm(), this.panel.Controls.Cast<Control>().Single());
+        }
+
+        [Fact]
+        public void SendRebuildsTheWindowAfterTheUserClosedIt()
+        {
+            this.Send("sethost", "null x");
+            Form closed = this.ChartForm();
+            closed.Close();
+            Assert.Equal("2 SUCCESS sethost null x ok", this.Send("sethost", "null x"));
+            Assert.NotSame(closed, this.ChartForm());
+            Assert.True(this.ChartForm().Visible);
+            Assert.Equal("3 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
+            Assert.NotNull(this.FindSeries("s1"));
+        }
+
+        [Fact]
         public void AddSeriesAddsANamedSeries()
         {
             this.Send("sethost", "TestHost panel1");

@@ -209,9 +209,9 @@ namespace VChart
             // window.
             if (formname.Equals("null"))
             {
-                TopLevel = true;
                 if (panel != null)
                     panel.Controls.Remove(this);
+                TopLevel = true;
                 this.Show();
                 return true;
             }
