@@ -143,5 +143,18 @@ namespace Tests
             Assert.Equal(expected, this.Send(word, paras));
             Assert.Empty(this.panel.Controls);
         }
+
+        [Theory]
+        [InlineData("addseries", "Series1", "2 ERROR addseries Series1 Failed. Series Series1 was occupied")]
+        [InlineData("addy", "s9 1", "2 ERROR addy s9 1 Failed. Series s9 was occupied")]
+        [InlineData("addpoint", "s9 1,2", "2 ERROR addpoint s9 1,2 Failed. Series s9 was occupied")]
+        [InlineData("clearseries", "s9", "2 ERROR clearseries s9 Failed. Series s9 was occupied")]
+        [InlineData("sethost", "NoForm panel1", "2 ERROR sethost NoForm panel1 Failed. SetHost Error.")]
+        [InlineData("sethost", "TestHost panel9", "2 ERROR sethost TestHost panel9 Failed. SetHost Error.")]
+        public void FailuresFoundByTheWindowAreReportedOnce(string word, string paras, string expected)
+        {
+            this.Send("sethost", "TestHost panel1");
+            Assert.Equal(expected, this.Send(word, paras));
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace DeviceDriver
 {
     /// <summary>
     /// Routes bus commands into one chart window. Each command gets a token, and its outcome is
-    /// reported through OnReceived or, if parseok is still false after parsing, directly by Send.
+    /// reported through OnReceived or, for rejections found while parsing, directly by Send.
     /// </summary>
     public class VChart : IModule
     {
@@ -60,10 +60,12 @@ namespace DeviceDriver
             global::VChart.Handler.AddChart.ParseCommand(this.form, info, new global::VChart.OnVChartReceived(OnReceived), cmdword, cmdparas, output, input);
             if (info.parseok == true) {
             }
-            else
+            else if (this.callback_list.Remove(tokenID))
             {
                 // Rejections found while parsing (unknown word, bad parameters, addchart) never
-                // reach OnReceived, so they are reported here with the accumulated message.
+                // reach OnReceived, so they are reported here with the accumulated message. A
+                // failure that OnReceived already reported has had its token removed there.
+                this.token_hash.Remove(tokenID);
                 callback(hashID, OnCommandRet.ERROR, info.message);
             }
         }
@@ -87,8 +89,8 @@ namespace DeviceDriver
             lock (this.locker)
             {
                 this.TokenIdx++;
-                // Tokens run 1..999999 and then wrap to 0. Dictionary.Add in Send throws if a
-                // token comes round again while its entry is still stored.
+                // Tokens run 1..999999 and then wrap to 0. Each entry is removed once its outcome
+                // is reported, so a token that comes round again finds its slot free.
                 this.TokenIdx %= 1000000;
                 return  TokenIdx;
             }
