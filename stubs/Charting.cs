@@ -36,11 +36,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
             this.series = series;
         }
 
-        public int Count
-        {
-            get { return this.points.Count; }
-        }
-
         // The next index is the X value.
         public void AddY(double yValue)
         {
@@ -158,7 +153,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public void EndInit()
         {
-            this.Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)

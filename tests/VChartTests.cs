@@ -93,7 +93,7 @@ namespace Tests
         {
             this.Send("sethost", "TestHost panel1");
             Assert.Equal("2 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
-            Assert.Equal(0, this.FindSeries("s1").Points.Count);
+            Assert.Empty(this.FindSeries("s1").Points);
         }
 
         [Fact]
@@ -128,7 +128,7 @@ namespace Tests
             Assert.Equal("4 SUCCESS clearseries s1 ok", this.Send("clearseries", "s1"));
             Assert.Null(this.FindSeries("s1"));
             Assert.Equal("5 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
-            Assert.Equal(0, this.FindSeries("s1").Points.Count);
+            Assert.Empty(this.FindSeries("s1").Points);
         }
 
         [Theory]
