@@ -91,9 +91,12 @@ namespace Tests
         [Fact]
         public void AddSeriesAddsANamedSeries()
         {
+            // Before sethost the window is hidden, but it already takes commands.
+            Assert.Equal("1 SUCCESS addseries s0 ok", this.Send("addseries", "s0"));
             this.Send("sethost", "TestHost panel1");
-            Assert.Equal("2 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
+            Assert.Equal("3 SUCCESS addseries s1 ok", this.Send("addseries", "s1"));
             Assert.Empty(this.FindSeries("s1").Points);
+            Assert.NotNull(this.FindSeries("s0"));
         }
 
         [Fact]

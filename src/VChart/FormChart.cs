@@ -27,6 +27,9 @@ namespace VChart
             // as it exists. FormClosed clears the flag again.
             this.forminfo.isLiving = true;
             InitializeComponent();
+            // chart1.Invoke needs chart1's window handle, so it is made here, on the thread that
+            // builds the form, together with the form's. The window stays hidden until sethost.
+            IntPtr handle = this.chart1.Handle;
         }
 
         private void FormChart_FormClosed(object sender, FormClosedEventArgs e)
