@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using DeviceDriver;
@@ -62,6 +63,18 @@ namespace Tests
             Assert.Equal("1 SUCCESS sethost TestHost panel1 ok", this.Send("sethost", "TestHost panel1"));
             Assert.Same(this.ChartForm(), this.panel.Controls.Cast<Control>().Single());
             Assert.False(this.ChartForm().TopLevel);
+        }
+
+        [Fact]
+        public void SetHostFromTheBusThreadDocksOnTheChartsOwnThread()
+        {
+            // The bus sends from a worker thread while this thread pumps the windows' messages.
+            Task<string> sent = Task.Run(() => this.Send("sethost", "TestHost panel1"));
+            while (!sent.IsCompleted)
+                Application.DoEvents();
+            Assert.Equal("1 SUCCESS sethost TestHost panel1 ok", sent.Result);
+            Assert.Same(this.ChartForm(), this.panel.Controls.Cast<Control>().Single());
+            Assert.False(this.ChartForm().InvokeRequired);
         }
 
         [Fact]

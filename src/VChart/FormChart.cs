@@ -177,11 +177,10 @@ namespace VChart
                 return;
             }
 
-            // Docking runs on the caller's thread; only the result report goes through Invoke.
-            bool b = AttachToPanel(form, panel);
-            Action<bool, VChartInfo, OnVChartReceived> addy = (bool flag ,VChartInfo inf,  OnVChartReceived cback) =>
+            // Docking and the result report both run on the chart's thread through Invoke.
+            Action<VChartInfo, OnVChartReceived> addy = (VChartInfo inf,  OnVChartReceived cback) =>
             {
-                if (!flag)
+                if (!AttachToPanel(form, panel))
                 {
                     inf.parseok = false;
                     inf.message = inf.message + "Failed. SetHost Error.";
@@ -193,7 +192,7 @@ namespace VChart
                 cback(inf);
             };
 
-            this.chart1.Invoke(addy, b, info, callback);
+            this.chart1.Invoke(addy, info, callback);
 
         }
         private bool AttachToPanel(string formname, string panelname)
