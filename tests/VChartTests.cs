@@ -151,8 +151,10 @@ namespace Tests
         [InlineData("addchart", "c1", "1 ERROR addchart c1 not support")]
         [InlineData("AddSeries", "s1", "1 ERROR AddSeries s1 parse error")]
         [InlineData("addy", "s1", "1 ERROR addy s1 params error")]
+        [InlineData("addy", "Series1 x", "1 ERROR addy Series1 x params error")]
         [InlineData("addpoint", "s1", "1 ERROR addpoint s1 params error")]
         [InlineData("addpoint", "s1 4", "1 ERROR addpoint s1 4 params error")]
+        [InlineData("addpoint", "Series1 4,y", "1 ERROR addpoint Series1 4,y params error")]
         [InlineData("sethost", "TestHost", "1 ERROR sethost TestHost params error")]
         public void RejectionsFoundWhileParsingAreReportedOnce(string word, string paras, string expected)
         {

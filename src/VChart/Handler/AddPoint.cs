@@ -30,11 +30,14 @@ namespace VChart.Handler
                 }
                 else { 
                 double dx, dy;
-                // Unparsable numbers become 0 instead of an error, and parsing follows the current
-                // culture.
-                double.TryParse(v[0], out dx);
-                double.TryParse(v[1], out dy);
-                formchart.AddXY(vv[0], dx, dy, info, vback);
+                // An unparsable number is a params error, and parsing follows the current culture.
+                if (double.TryParse(v[0], out dx) && double.TryParse(v[1], out dy))
+                    formchart.AddXY(vv[0], dx, dy, info, vback);
+                else
+                {
+                    info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
+                    info.parseok = false;
+                }
                 }
                 return info;
 

@@ -24,9 +24,14 @@ namespace VChart.Handler
                 else
                 {
                     double dy;
-                    // A value that fails to parse is appended as 0, not reported.
-                    double.TryParse(vv[1], out dy);
-                    formchart.AddY(vv[0], dy, info, vback);
+                    // A value that fails to parse is a params error, and nothing is appended.
+                    if (double.TryParse(vv[1], out dy))
+                        formchart.AddY(vv[0], dy, info, vback);
+                    else
+                    {
+                        info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
+                        info.parseok = false;
+                    }
                 }
                 return info;
             }
