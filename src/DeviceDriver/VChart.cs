@@ -48,8 +48,13 @@ namespace DeviceDriver
         public  void Send(int hashID, string cmdword, string cmdparas, OnCommandFinished callback, bufdata output, params object[] input)
         {
             int tokenID = GetToken();
-            this.callback_list.Add(tokenID, callback);
-            this.token_hash.Add(tokenID, hashID);
+            // The maps are shared with OnReceived on the chart's thread, so each touch takes the
+            // lock. ParseCommand runs outside it, as Invoke waits for OnReceived.
+            lock (this.locker)
+            {
+                this.callback_list.Add(tokenID, callback);
+                this.token_hash.Add(tokenID, hashID);
+            }
             global::VChart.VChartInfo info = new global::VChart.VChartInfo(tokenID, hashID, callback);
 
             // Rebuilds the window if the user closed it, so commands sent after a close still have
@@ -60,13 +65,19 @@ namespace DeviceDriver
             global::VChart.Handler.AddChart.ParseCommand(this.form, info, new global::VChart.OnVChartReceived(OnReceived), cmdword, cmdparas, output, input);
             if (info.parseok == true) {
             }
-            else if (this.callback_list.Remove(tokenID))
+            else
             {
                 // Rejections found while parsing (unknown word, bad parameters, addchart) never
                 // reach OnReceived, so they are reported here with the accumulated message. A
                 // failure that OnReceived already reported has had its token removed there.
-                this.token_hash.Remove(tokenID);
-                callback(hashID, OnCommandRet.ERROR, info.message);
+                bool pending;
+                lock (this.locker)
+                {
+                    pending = this.callback_list.Remove(tokenID);
+                    this.token_hash.Remove(tokenID);
+                }
+                if (pending)
+                    callback(hashID, OnCommandRet.ERROR, info.message);
             }
         }
 
@@ -103,8 +114,11 @@ namespace DeviceDriver
         /// </summary>
         public void OnReceived(global::VChart.VChartInfo info)
         {
-            this.callback_list.Remove(info.tokenID);
-            this.token_hash.Remove(info.tokenID);
+            lock (this.locker)
+            {
+                this.callback_list.Remove(info.tokenID);
+                this.token_hash.Remove(info.tokenID);
+            }
             if (info.parseok == true)
             {
                 info.callback(info.hashID, OnCommandRet.SUCCESS, info.message);
