@@ -29,6 +29,7 @@ namespace Tests
             this.host = new Form { Name = "TestHost" };
             this.panel = new Panel { Name = "panel1", Dock = DockStyle.Fill };
             this.host.Controls.Add(this.panel);
+            this.host.Controls.Add(new Button { Name = "button1" });
             this.host.Show();
             this.module = new DeviceDriver.VChart();
             Assert.True(this.module.Connect("chart"));
@@ -169,6 +170,7 @@ namespace Tests
         [InlineData("clearseries", "s9", "2 ERROR clearseries s9 Failed. Series s9 was occupied")]
         [InlineData("sethost", "NoForm panel1", "2 ERROR sethost NoForm panel1 Failed. SetHost Error.")]
         [InlineData("sethost", "TestHost panel9", "2 ERROR sethost TestHost panel9 Failed. SetHost Error.")]
+        [InlineData("sethost", "TestHost button1", "2 ERROR sethost TestHost button1 Failed. SetHost Error.")]
         public void FailuresFoundByTheWindowAreReportedOnce(string word, string paras, string expected)
         {
             this.Send("sethost", "TestHost panel1");

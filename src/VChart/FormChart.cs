@@ -230,12 +230,12 @@ namespace VChart
                         // nested inside another container is not found.
                         var tbc = x.Controls.Find(panelname, false);
 
-                        if (tbc.Count() != 0)
+                        if (tbc.Count() != 0 && tbc[0] is Panel)
                         {
 
                             // A top-level form can't be added to another control's Controls, so
-                            // TopLevel must be cleared before the Add. The cast below throws if
-                            // the found control is not a Panel.
+                            // TopLevel must be cleared before the Add. A found control that is
+                            // not a Panel fails as a missing one does.
                             TopLevel = false;
                             ((Panel)tbc[0]).Controls.Add(this);
                             this.Show();
