@@ -23,21 +23,16 @@ namespace VChart.Handler
                     return info;
                 }
                 var v = vv[1].Split(',');
-                if (v.Length < 2)
+                double dx, dy;
+                // An unparsable number is a params error too, and parsing follows the current
+                // culture.
+                if (v.Length < 2 || !double.TryParse(v[0], out dx) || !double.TryParse(v[1], out dy))
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                 }
                 else { 
-                double dx, dy;
-                // An unparsable number is a params error, and parsing follows the current culture.
-                if (double.TryParse(v[0], out dx) && double.TryParse(v[1], out dy))
-                    formchart.AddXY(vv[0], dx, dy, info, vback);
-                else
-                {
-                    info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
-                    info.parseok = false;
-                }
+                formchart.AddXY(vv[0], dx, dy, info, vback);
                 }
                 return info;
 

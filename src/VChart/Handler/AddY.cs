@@ -16,22 +16,16 @@ namespace VChart.Handler
                 // Expects "name value", so "s1 3.5" appends 3.5 to s1. A series name containing
                 // spaces can't be addressed here.
                 var vv = cmdparas.Split(' ');
-                if (vv.Length < 2)
+                double dy;
+                // A value that fails to parse is a params error too, and nothing is appended.
+                if (vv.Length < 2 || !double.TryParse(vv[1], out dy))
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                 }
                 else
                 {
-                    double dy;
-                    // A value that fails to parse is a params error, and nothing is appended.
-                    if (double.TryParse(vv[1], out dy))
-                        formchart.AddY(vv[0], dy, info, vback);
-                    else
-                    {
-                        info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
-                        info.parseok = false;
-                    }
+                    formchart.AddY(vv[0], dy, info, vback);
                 }
                 return info;
             }
