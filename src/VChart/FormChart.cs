@@ -41,19 +41,19 @@ namespace VChart
         {
             // Executed through chart1.Invoke, so the series collection is only touched on the
             // thread that owns the chart. Invoke blocks until the action returns.
-            Action<string, VChartInfo, OnVChartReceived> addseriesact = (string x, VChartInfo inf,  OnVChartReceived cback) => {
+            Action<string, VChartInfo, OnVChartReceived> addseriesact = (string seriesname, VChartInfo inf,  OnVChartReceived cback) => {
 
                 // The designer already adds "Series1", so addseries with that name is reported as
                 // occupied.
-                if (chart1.Series.FindByName(x) == null)
+                if (chart1.Series.FindByName(seriesname) == null)
                 {
-                    chart1.Series.Add(x);
+                    chart1.Series.Add(seriesname);
                     inf.message = inf.message + "ok";
                 }
                 else
                 {
                     inf.parseok = false;
-                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", x);
+                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", seriesname);
                 }
 
                 cback(inf);
@@ -75,14 +75,14 @@ namespace VChart
 
         public void AddY(string name, double value, VChartInfo info, OnVChartReceived callback)
         {
-            Action<string, double, VChartInfo, OnVChartReceived> addy = (string serialname, double val,  VChartInfo inf, OnVChartReceived cback) =>
+            Action<string, double, VChartInfo, OnVChartReceived> addy = (string seriesname, double val,  VChartInfo inf, OnVChartReceived cback) =>
             {
-                Series s = chart1.Series.FindByName(serialname);
+                Series s = chart1.Series.FindByName(seriesname);
                 // A missing series is a failure. No point is added and no series is created.
                 if (s == null)
                 {
                     inf.parseok = false;
-                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", serialname);
+                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", seriesname);
                 }
                 else
                 {
@@ -107,13 +107,13 @@ namespace VChart
 
         public void AddXY(string name, double xval, double yval, VChartInfo info, OnVChartReceived callback)
         {
-            Action<string, double, double, VChartInfo, OnVChartReceived> addy = (string serialname, double x, double y, VChartInfo inf, OnVChartReceived cback) =>
+            Action<string, double, double, VChartInfo, OnVChartReceived> addxy = (string seriesname, double x, double y, VChartInfo inf, OnVChartReceived cback) =>
             {
-                Series s = chart1.Series.FindByName(serialname);
+                Series s = chart1.Series.FindByName(seriesname);
                 if (s == null)
                 {
                     inf.parseok = false;
-                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", serialname);
+                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", seriesname);
                 }
                 else
                 {
@@ -131,19 +131,19 @@ namespace VChart
 
             }
             else
-            chart1.Invoke(addy, name,xval, yval, info, callback);
+            chart1.Invoke(addxy, name,xval, yval, info, callback);
 
         }
 
         public void ClearSeries(string name, VChartInfo info, OnVChartReceived callback)
         {
-            Action<string, VChartInfo, OnVChartReceived> addy = (string serialname, VChartInfo inf, OnVChartReceived cback) =>
+            Action<string, VChartInfo, OnVChartReceived> clearseries = (string seriesname, VChartInfo inf, OnVChartReceived cback) =>
             {
-                Series s = chart1.Series.FindByName(serialname);
+                Series s = chart1.Series.FindByName(seriesname);
                 if (s == null)
                 {
                     inf.parseok = false;
-                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", serialname);
+                    inf.message = inf.message + string.Format("Failed. Series {0} was occupied", seriesname);
                 }
                 else
                 {
@@ -163,7 +163,7 @@ namespace VChart
 
             }
             else
-            chart1.Invoke(addy, name, info, callback);
+            chart1.Invoke(clearseries, name, info, callback);
 
         }
 
@@ -178,7 +178,7 @@ namespace VChart
             }
 
             // Docking and the result report both run on the chart's thread through Invoke.
-            Action<VChartInfo, OnVChartReceived> addy = (VChartInfo inf,  OnVChartReceived cback) =>
+            Action<VChartInfo, OnVChartReceived> sethost = (VChartInfo inf,  OnVChartReceived cback) =>
             {
                 if (!AttachToPanel(form, panel))
                 {
@@ -192,7 +192,7 @@ namespace VChart
                 cback(inf);
             };
 
-            this.chart1.Invoke(addy, info, callback);
+            this.chart1.Invoke(sethost, info, callback);
 
         }
         private bool AttachToPanel(string formname, string panelname)
@@ -228,16 +228,16 @@ namespace VChart
 
                         // false means only the form's direct children are searched, so a panel
                         // nested inside another container is not found.
-                        var tbc = x.Controls.Find(panelname, false);
+                        var found = x.Controls.Find(panelname, false);
 
-                        if (tbc.Count() != 0 && tbc[0] is Panel)
+                        if (found.Count() != 0 && found[0] is Panel)
                         {
 
                             // A top-level form can't be added to another control's Controls, so
                             // TopLevel must be cleared before the Add. A found control that is
                             // not a Panel fails as a missing one does.
                             TopLevel = false;
-                            ((Panel)tbc[0]).Controls.Add(this);
+                            ((Panel)found[0]).Controls.Add(this);
                             this.Show();
                             return true;
                         }

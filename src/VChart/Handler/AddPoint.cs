@@ -15,24 +15,24 @@ namespace VChart.Handler
 
                 // Expects "name x,y" split on single spaces. For example, "s1 1.5,2" gives series
                 // s1, x 1.5 and y 2. Tokens after the second are ignored.
-                var vv = cmdparas.Split(' ');
-                if (vv.Length < 2)
+                var tokens = cmdparas.Split(' ');
+                if (tokens.Length < 2)
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                     return info;
                 }
-                var v = vv[1].Split(',');
+                var xy = tokens[1].Split(',');
                 double dx, dy;
                 // An unparsable number is a params error too, and parsing follows the current
                 // culture.
-                if (v.Length < 2 || !double.TryParse(v[0], out dx) || !double.TryParse(v[1], out dy))
+                if (xy.Length < 2 || !double.TryParse(xy[0], out dx) || !double.TryParse(xy[1], out dy))
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                 }
                 else { 
-                formchart.AddXY(vv[0], dx, dy, info, vback);
+                formchart.AddXY(tokens[0], dx, dy, info, vback);
                 }
                 return info;
 

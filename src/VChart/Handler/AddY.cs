@@ -15,17 +15,17 @@ namespace VChart.Handler
 
                 // Expects "name value", so "s1 3.5" appends 3.5 to s1. A series name containing
                 // spaces can't be addressed here.
-                var vv = cmdparas.Split(' ');
+                var tokens = cmdparas.Split(' ');
                 double dy;
                 // A value that fails to parse is a params error too, and nothing is appended.
-                if (vv.Length < 2 || !double.TryParse(vv[1], out dy))
+                if (tokens.Length < 2 || !double.TryParse(tokens[1], out dy))
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                 }
                 else
                 {
-                    formchart.AddY(vv[0], dy, info, vback);
+                    formchart.AddY(tokens[0], dy, info, vback);
                 }
                 return info;
             }

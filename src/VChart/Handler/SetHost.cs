@@ -15,14 +15,14 @@ namespace VChart.Handler
                 info.message = string.Format("{0} {1} ", cmdword, cmdparas);
                 // Expects "formName panelName". Even undocking with "null" needs a second token,
                 // as in "null x".
-                var v = cmdparas.Split(' ');
-                if (v.Length < 2)
+                var tokens = cmdparas.Split(' ');
+                if (tokens.Length < 2)
                 {
                     info.message = string.Format("{0} {1} params error", cmdword, cmdparas);
                     info.parseok = false;
                     return info;
                 }
-                formchart.SetHost(v[0], v[1], info, vback);
+                formchart.SetHost(tokens[0], tokens[1], info, vback);
                 return info;
             }
 
