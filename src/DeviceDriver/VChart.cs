@@ -62,10 +62,8 @@ namespace DeviceDriver
             if (!this.forminfo.isLiving)
                 this.Connect(this.Port);
 
-            global::VChart.Handler.AddChart.ParseCommand(this.form, info, new global::VChart.OnVChartReceived(OnReceived), cmdword, cmdparas, output, input);
-            if (info.parseok == true) {
-            }
-            else
+            global::VChart.Handler.AddChart.ParseCommand(this.form, info, OnReceived, cmdword, cmdparas, output, input);
+            if (!info.parseok)
             {
                 // Rejections found while parsing (unknown word, bad parameters, addchart) never
                 // reach OnReceived, so they are reported here with the accumulated message. A
@@ -119,7 +117,7 @@ namespace DeviceDriver
                 this.callback_list.Remove(info.tokenID);
                 this.token_hash.Remove(info.tokenID);
             }
-            if (info.parseok == true)
+            if (info.parseok)
             {
                 info.callback(info.hashID, OnCommandRet.SUCCESS, info.message);
             }
