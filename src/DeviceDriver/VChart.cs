@@ -68,13 +68,7 @@ namespace DeviceDriver
                 // Rejections found while parsing (unknown word, bad parameters, addchart) never
                 // reach OnReceived, so they are reported here with the accumulated message. A
                 // failure that OnReceived already reported has had its token removed there.
-                bool pending;
-                lock (this.locker)
-                {
-                    pending = this.callback_list.Remove(tokenID);
-                    this.token_hash.Remove(tokenID);
-                }
-                if (pending)
+                if (this.FreeToken(tokenID))
                     callback(hashID, OnCommandRet.ERROR, info.message);
             }
         }
@@ -104,6 +98,19 @@ namespace DeviceDriver
                 return  TokenIdx;
             }
         }
+
+        /// <summary>
+        /// Removes the token from both maps under the lock, and tells whether it was still stored,
+        /// that is, whether its outcome is not yet reported.
+        /// </summary>
+        private bool FreeToken(int tokenID)
+        {
+            lock (this.locker)
+            {
+                this.token_hash.Remove(tokenID);
+                return this.callback_list.Remove(tokenID);
+            }
+        }
         
 
         /// <summary>
@@ -112,11 +119,7 @@ namespace DeviceDriver
         /// </summary>
         public void OnReceived(global::VChart.VChartInfo info)
         {
-            lock (this.locker)
-            {
-                this.callback_list.Remove(info.tokenID);
-                this.token_hash.Remove(info.tokenID);
-            }
+            this.FreeToken(info.tokenID);
             if (info.parseok)
             {
                 info.callback(info.hashID, OnCommandRet.SUCCESS, info.message);
